@@ -1,4 +1,3 @@
-using Il2CppSystem.IO;
 using RedLoader;
 using SUI;
 using System;
