@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using RemoveMaxCap;
@@ -33,7 +34,7 @@ public class JobTests
     private static SpawnedObjectManager Start(int gameCap)
     {
         var world = new SpawnedObjectManager();
-        foreach (var tag in new[] { SpawnedObjectTag.TagType.Log, SpawnedObjectTag.TagType.Stick, SpawnedObjectTag.TagType.Stone, SpawnedObjectTag.TagType.Bone, SpawnedObjectTag.TagType.Fish, Other })
+        foreach (var tag in Enum.GetValues<SpawnedObjectTag.TagType>().Append(Other))
             world._types.Add(new() { _type = tag, _maxSpawned = gameCap });
         world.Start();
         return world;
