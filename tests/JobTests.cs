@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using RedLoader;
 using RemoveMaxCap;
 using Sons.Gameplay;
 using SonsSdk;
@@ -24,9 +25,11 @@ public class JobTests
         SdkEvents.OnWorldExited.Invoke();
         BoltNetwork.isClient = false;
         Config.ModToggle.Value = true;
-        foreach (var entry in new[] { Config.MaxLogs, Config.MaxSticks, Config.MaxRocks, Config.MaxBones, Config.MaxFish })
+        foreach (var entry in Limits)
             entry.Value = entry.DefaultValue;
     }
+
+    private static ConfigEntry<string>[] Limits => new[] { Config.MaxLogs, Config.MaxSticks, Config.MaxRocks, Config.MaxBones, Config.MaxFish };
 
     private const SpawnedObjectTag.TagType Other = (SpawnedObjectTag.TagType)99;
 
@@ -83,7 +86,7 @@ public class JobTests
         var world = Start(7);
         EditAndClose(("MaxLogs", "abc"), ("MaxSticks", ""), ("MaxRocks", "-5"), ("MaxBones", "9999999999"), ("MaxFish", "500"));
 
-        Assert.Equal(["50", "60", "0", "40", "500"], new[] { Config.MaxLogs, Config.MaxSticks, Config.MaxRocks, Config.MaxBones, Config.MaxFish }.Select(entry => entry.Value));
+        Assert.Equal(["50", "60", "0", "40", "500"], Limits.Select(entry => entry.Value));
         Assert.Equal([50, 60, 0, 40, 500, 50], Caps(world));
     }
 
