@@ -89,7 +89,7 @@ namespace RemoveMaxCap
 
                 // Only the lower bound can trigger, since an int is never above int.MaxValue; "-5"
                 // becomes "0".
-                if (result < 0 || result > int.MaxValue)
+                if (result < MIN_VAL || result > int.MaxValue)
                 {
                     entry.Value = UnityEngine.Mathf.Clamp(result, MIN_VAL, int.MaxValue).ToString();
                 }
